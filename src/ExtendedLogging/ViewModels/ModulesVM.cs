@@ -77,7 +77,7 @@ namespace ExtendedLogging.ViewModels
       // empty at the root.
       string relativePath = pureDir == ModulePure ? "" : pureDir.Substring(pureDir.IndexOf(ModulePure) + ModulePure.Length + 1);
       if( relativePath.Length > 0 )
-        relativePath += "\\";
+        relativePath += Path.DirectorySeparatorChar;
 
       // Check files
 
@@ -98,7 +98,7 @@ namespace ExtendedLogging.ViewModels
           // Listed only when the file exists in both builds and at its current location.
           if( File.Exists(relativePath + pureFileName) )
           {
-            FileInfo logsFileInfo = new FileInfo(string.Format(@"{0}\{1}", logsDir, pureFileName));
+            FileInfo logsFileInfo = new FileInfo(Path.Combine(logsDir, pureFileName));
             FileInfo currFileInfo = new FileInfo(relativePath + pureFileName);
 
             // Files count as equal when size and UTC write time both match; contents are not
@@ -129,7 +129,7 @@ namespace ExtendedLogging.ViewModels
         var logsFolderName = new FileInfo(logsFolder).Name;
         if( pureFolders.Contains(logsFolderName) )
         {
-          check_dirs(pureDir + "\\" + logsFolderName, logsDir + "\\" + logsFolderName);
+          check_dirs(Path.Combine(pureDir, logsFolderName), Path.Combine(logsDir, logsFolderName));
         }
       }
     }
@@ -145,7 +145,7 @@ namespace ExtendedLogging.ViewModels
           // counts as unchanged.
           if( module.IsStateChanged )
           {
-            dirOtherModule = string.Format(@"{0}\{1}", module.IsChecked.Value ? ModuleLogs : ModulePure, module.Name);
+            dirOtherModule = Path.Combine(module.IsChecked.Value ? ModuleLogs : ModulePure, module.Name);
             if( File.Exists(dirOtherModule) )
               File.Copy(dirOtherModule, module.Name, true);
           }
