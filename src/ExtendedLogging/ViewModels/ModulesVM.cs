@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Windows;
 using System.ComponentModel;
 using System.Windows.Input;
 using System.Collections.ObjectModel;
@@ -10,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using BrineLia;
 using ExtendedLogging.Models;
-using FsApp = System.Windows.Forms.Application;
 using Forms = System.Windows.Forms;
 
 namespace ExtendedLogging.ViewModels
@@ -67,7 +65,7 @@ namespace ExtendedLogging.ViewModels
       }
       catch(Exception ex)
       {
-        System.Diagnostics.Trace.Assert(false, "Fill list view exception:\n" + ex.Message);
+        Trace.Assert(false, "Fill list view exception:\n" + ex.Message);
       }
     }
 
