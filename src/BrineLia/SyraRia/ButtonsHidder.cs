@@ -125,10 +125,9 @@ namespace BrineLia.SyraRia
       if( owner.ResizeMode == ResizeMode.NoResize )
         EnableMenuItem(hSystemMenu, SC_SIZE, MF_GRAYED);
 
-      int nPreStyleEX = -1;
       if( HideDialogIcon )
       {
-        nPreStyleEX = GetWindowLong(hwnd, GWL_EXSTYLE);
+        int nPreStyleEX = GetWindowLong(hwnd, GWL_EXSTYLE);
         // A dialog-modal frame plus clearing both icons with a zero handle leaves the title bar
         // without an icon.
         SetWindowLong(hwnd, GWL_EXSTYLE, (nPreStyleEX | WS_EX_DLGMODALFRAME));

@@ -136,14 +136,13 @@ namespace ExtendedLogging.ViewModels
     {
       try
       {
-        string dirOtherModule;
         foreach( var module in Modules )
         {
           // IsChecked cannot be null here: the setter never stores null, and an initial null
           // counts as unchanged.
           if( module.IsStateChanged )
           {
-            dirOtherModule = Path.Combine(module.IsChecked.Value ? ModuleLogs : ModulePure, module.Name);
+            string dirOtherModule = Path.Combine(module.IsChecked.Value ? ModuleLogs : ModulePure, module.Name);
             if( File.Exists(dirOtherModule) )
               File.Copy(dirOtherModule, module.Name, true);
           }
